@@ -1,4 +1,3 @@
-using PrideNor.Helpers.Managers;
 using Newtonsoft.Json;
 using System;
 using Xamarin.Essentials;

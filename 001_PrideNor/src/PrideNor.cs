@@ -10,9 +10,6 @@ namespace PrideNor
 	using Xamarin.Forms;
 	using Xamarin.Forms.Xaml;
 	using MediaManager;
-	using MediaManager.Media;
-	using MediaManager.Library;
-	using MediaManager.Player;
 	using System.Net.Http;
 
 	[XamlCompilation(XamlCompilationOptions.Compile)]
