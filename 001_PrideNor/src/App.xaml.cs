@@ -61,7 +61,7 @@ namespace PrideNor
         {
             try
             {
-                WebRequest request = WebRequest.Create("https://www.station.example/mobile/config.php");
+                WebRequest request = WebRequest.Create(Environment.GetEnvironmentVariable("PRIDENOR_CONFIG_URL") ?? "https://www.station.example/mobile/config.php");
                 request.Method = "GET";
                 request.Credentials = CredentialCache.DefaultCredentials;
                 WebResponse response = request.GetResponse();

@@ -14,7 +14,7 @@ namespace PrideNor.Droid
     {
         public string Shareapp()
         {
-            var activity = Application.Context;
+            var activity = Android.App.Application.Context;
             string Text = "Te invito a entrar ahora mismo a www.PrideNor.example para disfrutar del mejor contenido musical! Síguenos en redes sociales y descarga nuestras APP\u0092 en Google Play y APP Store";
             string Titular = "Radio Ejemplo";
             string tipo = "text/plain";

@@ -16,7 +16,7 @@ namespace PrideNor.Droid
         public void ShowMessage(string message)
         {
             // Uses the application context, so the message needs no current activity.
-            Toast.MakeText(Application.Context, message, ToastLength.Long).Show();
+            Toast.MakeText(Android.App.Application.Context, message, ToastLength.Long).Show();
         }
     }
 
