@@ -56,6 +56,9 @@ namespace Android.Content
     public class Intent
     {
         public const string ActionSend = "android.intent.action.SEND";
+        public const string ActionSendto = "android.intent.action.SENDTO";
+        public const string ActionDial = "android.intent.action.DIAL";
+        public const string ExtraEmail = "android.intent.extra.EMAIL";
         public const string ActionChooser = "android.intent.action.CHOOSER";
         public const string ExtraIntent = "android.intent.extra.INTENT";
         public const string ExtraSubject = "android.intent.extra.SUBJECT";
@@ -63,12 +66,19 @@ namespace Android.Content
         public const string ExtraTitle = "android.intent.extra.TITLE";
 
         readonly Dictionary<string, object> extras = new Dictionary<string, object>();
+        Android.Net.Uri data;
         string type;
         ActivityFlags flags;
 
         public Intent(string action)
         {
             Action = action;
+        }
+
+        public Intent(string action, Android.Net.Uri uri)
+            : this(action)
+        {
+            data = uri;
         }
 
         public string Action { get; }
@@ -82,6 +92,12 @@ namespace Android.Content
         public Intent PutExtra(string name, string value)
         {
             extras[name] = value;
+            return this;
+        }
+
+        public Intent PutExtra(string name, string[] value)
+        {
+            extras[name] = string.Join(",", value);
             return this;
         }
 
@@ -101,6 +117,8 @@ namespace Android.Content
         public override string ToString()
         {
             var parts = new List<string> { Action };
+            if (data != null)
+                parts.Add("data=" + data);
             if (type != null)
                 parts.Add("type=" + type);
             if (flags != 0)
@@ -108,6 +126,18 @@ namespace Android.Content
             parts.AddRange(extras.Select(e => e.Key + "=" + (e.Value is Intent ? "{" + e.Value + "}" : e.Value)));
             return string.Join(" ", parts);
         }
+    }
+}
+
+namespace Android.Net
+{
+    public class Uri
+    {
+        string text;
+
+        public static Uri Parse(string uriString) => new Uri { text = uriString };
+
+        public override string ToString() => text;
     }
 }
 

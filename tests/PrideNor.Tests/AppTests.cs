@@ -167,5 +167,45 @@ namespace PrideNor.Tests
                 WaitUntil(() => Phone.Invoke(() => navigation.ModalStack.Count == 0));
             }
         }
+    
+        [Fact]
+        public void Contactenos_buttons_dial_mail_and_open_the_config_uris()
+        {
+            Launch();
+            Tap("Contáctenos");
+            Tap("L L A M A R");
+            Tap("E M A I L");
+            Tap("W H A T S A P P");
+            Tap("T W I T T E R");
+            Tap("F A C E B O O K");
+            Assert.True(Printed("[intent] android.intent.action.DIAL data=tel:+570000000000"));
+            Assert.True(Printed("[intent] android.intent.action.SENDTO data=mailto: flags=NewTask android.intent.extra.SUBJECT=Contacto desde APP PrideNor Radio"
+                + " android.intent.extra.TEXT=Amigos de PrideNor Radio android.intent.extra.EMAIL=contacto@radio.example"));
+            Assert.True(Printed("[uri] https://api.whatsapp.com/send?phone=570000000001&text="));
+            Assert.True(Printed("[uri] https://twitter.com/intent/tweet?text=@pridenor_tw%20-%20"));
+            Assert.True(Printed("[uri] https://www.messenger.com/t/pridenor.fb"));
+
+            App._telefono = "";
+            Tap("L L A M A R");
+            Assert.True(Printed("[alert] Error de acción: No hay un número de teléfono válido [OK]"));
+        }
+
+        [Fact]
+        public void Compartir_opens_the_share_sheet_with_the_config_message()
+        {
+            Launch();
+            Tap("Compartir");
+            Tap("Compartir)");
+            Assert.True(Printed("[intent] android.intent.action.CHOOSER flags=NewTask android.intent.extra.TITLE=Recomendación: PrideNor Radio android.intent.extra.INTENT={android.intent.action.SEND type=text/plain"
+                + " android.intent.extra.TEXT=Escucha PrideNor Radio en https://radio.example android.intent.extra.SUBJECT=PrideNor Radio}"));
+        }
+
+        [Fact]
+        public void IShare_from_DependencyService_opens_the_android_chooser()
+        {
+            Launch();
+            Assert.Equal("TRUE", Phone.Invoke(() => DependencyService.Get<IShare>().Shareapp()));
+            Assert.True(Printed("[intent] android.intent.action.CHOOSER flags=NewTask android.intent.extra.TITLE=Radio Ejemplo android.intent.extra.INTENT={android.intent.action.SEND type=text/plain"));
+        }
     }
 }
