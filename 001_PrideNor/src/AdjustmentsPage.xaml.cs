@@ -17,6 +17,8 @@ namespace PrideNor
             AutoPlaySwitch.IsToggled = new Local().GetAdjustment().AutoPlay;
             TemporizadorSwitch.IsToggled = new Local().GetAdjustment().CloseApp;
             TiempoApagado = new Local().GetAdjustment().TimeCloseApp;
+            AutoPlaySwitch.Toggled += AutoPlaySwitch_Ontoggle;
+            TemporizadorSwitch.Toggled += TemporizadorSwitch_Ontoggle;
 
             if (TemporizadorSwitch.IsToggled)
             {
@@ -35,7 +37,7 @@ namespace PrideNor
                 await DisplayAlert("Reproducción Automática", "¡La Reproducción Automática se ha ACTIVÓ correctamente!", "OK");
             }
 
-            SaveConfiguration(AutoPlaySwitch.IsToggled, TemporizadorSwitch.IsToggled, TiempoApagado, false);
+            SaveConfiguration(AutoPlaySwitch.IsToggled, TemporizadorSwitch.IsToggled, TiempoApagado, new Local().GetAdjustment().PushMessages);
         }
 
         private async void TemporizadorSwitch_Ontoggle(object sender, ToggledEventArgs e)
@@ -43,7 +45,7 @@ namespace PrideNor
             if (!e.Value)
             {
                 labelTemporizador.Text = "Cerrar la APP según selección de tiempo";
-                SaveConfiguration(AutoPlaySwitch.IsToggled, TemporizadorSwitch.IsToggled, DateTime.Now.AddDays(365), false);
+                SaveConfiguration(AutoPlaySwitch.IsToggled, TemporizadorSwitch.IsToggled, DateTime.Now.AddDays(365), new Local().GetAdjustment().PushMessages);
 
                 await DisplayAlert("Estado Temporizador", "El temporizador se ha desactivado", "OK");
             }
@@ -64,7 +66,7 @@ namespace PrideNor
                 await DisplayAlert("Notificaciones Push", "¡Las notificaciones Push se ACTIVARON correctamente!", "OK");
             }
 
-            SaveConfiguration(AutoPlaySwitch.IsToggled, TemporizadorSwitch.IsToggled, TiempoApagado, false);
+            SaveConfiguration(AutoPlaySwitch.IsToggled, TemporizadorSwitch.IsToggled, TiempoApagado, e.Value);
         }
 
         void OnPickerSelectedIndexChanged(object sender, EventArgs e)
@@ -74,7 +76,7 @@ namespace PrideNor
             TiempoApagado = DateTime.Now.AddMinutes(Convert.ToInt32(text));
             labelTemporizador.Text = "La aplicación se cerrará a las " + TiempoApagado.ToString("hh:mm tt");
             popupLoginView.IsVisible = false;
-            SaveConfiguration(AutoPlaySwitch.IsToggled, TemporizadorSwitch.IsToggled, TiempoApagado, false);
+            SaveConfiguration(AutoPlaySwitch.IsToggled, TemporizadorSwitch.IsToggled, TiempoApagado, new Local().GetAdjustment().PushMessages);
         }
 
         void SaveConfiguration(bool AutoPlay, bool CloseApp, DateTime TimeCloseApp, bool PushMessages)

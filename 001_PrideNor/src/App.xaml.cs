@@ -64,18 +64,20 @@ namespace PrideNor
                 WebRequest request = WebRequest.Create(Environment.GetEnvironmentVariable("PRIDENOR_CONFIG_URL") ?? "https://www.station.example/mobile/config.php");
                 request.Method = "GET";
                 request.Credentials = CredentialCache.DefaultCredentials;
-                WebResponse response = request.GetResponse();
-                Console.WriteLine(((HttpWebResponse)response).StatusDescription);
-                Stream dataStream = response.GetResponseStream();
-                StreamReader reader = new StreamReader(dataStream);
+                using (WebResponse response = request.GetResponse())
+                {
+                    Console.WriteLine(((HttpWebResponse)response).StatusDescription);
+                    Stream dataStream = response.GetResponseStream();
+                    StreamReader reader = new StreamReader(dataStream);
 
-                // Reads the whole body as one string; the reader uses UTF-8 unless the stream
-                // starts with a byte order mark.
-                string responseFromServer = reader.ReadToEnd();
-                reader.Close();
-                response.Close();
+                    // Reads the whole body as one string; the reader uses UTF-8 unless the stream
+                    // starts with a byte order mark.
+                    string responseFromServer = reader.ReadToEnd();
+                    reader.Close();
+                    response.Close();
 
-                return responseFromServer;
+                    return responseFromServer;
+                }
             }
             catch (Exception)
             {

@@ -18,6 +18,12 @@ namespace PrideNor
         /// </summary>
         public static string servidor_audio = App._stream;
 
+        /// <summary>
+        /// The newest home page: only it keeps its timer and its player handler, so a page that the
+        /// menu replaced is released.
+        /// </summary>
+        static MainMasterDetailPageDetail actual;
+        EventHandler estadoCambiado;
 
         public MainMasterDetailPageDetail()
         {
@@ -35,8 +41,13 @@ namespace PrideNor
                 BtnReproductor.Text = "\uF04C";               
             }
 
-            // Runs every 10 seconds for the life of the app, since the callback always returns
-            // true; each tick checks the scheduled close time and resyncs the icon.
+            if (actual != null)
+            {
+                CrossMediaManager.Current.StateChanged -= actual.estadoCambiado;
+            }
+            actual = this;
+            // Runs every 10 seconds until a newer home page replaces this one; each tick checks the
+            // scheduled close time and resyncs the icon.
             Device.StartTimer(TimeSpan.FromSeconds(10), () =>
             {
                 var CurrentState = CrossMediaManager.Current.State;
@@ -56,14 +67,15 @@ namespace PrideNor
                     DependencyService.Get<ICloseApplication>().Close();
                 }
                 Validar_estado_player();
-                return true;
+                return actual == this;
             });
             // Keeps the icon in step when playback changes outside this page, such as from system
             // media controls.
-            CrossMediaManager.Current.StateChanged += (sender, e) =>
+            estadoCambiado = (sender, e) =>
             {
                 Validar_estado_player();
             };
+            CrossMediaManager.Current.StateChanged += estadoCambiado;
 
         }
         public async void Reproducir()

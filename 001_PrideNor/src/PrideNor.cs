@@ -197,17 +197,19 @@ namespace PrideNor
 				request.Credentials = CredentialCache.DefaultCredentials;
 				// Blocking call: this runs synchronously on the calling thread, so calling it from
 				// the UI thread freezes the menu until the server answers or times out.
-				WebResponse response = request.GetResponse();
-				// The cast assumes an HTTP or HTTPS address in App._datastream; any other scheme
-				// throws here and ends up as "404".
-				Console.WriteLine(((HttpWebResponse)response).StatusDescription);
-				Stream dataStream = response.GetResponseStream();
-				StreamReader reader = new StreamReader(dataStream);
-				string directory = reader.ReadToEnd();
+				using (WebResponse response = request.GetResponse())
+				{
+					// The cast assumes an HTTP or HTTPS address in App._datastream; any other scheme
+					// throws here and ends up as "404".
+					Console.WriteLine(((HttpWebResponse)response).StatusDescription);
+					Stream dataStream = response.GetResponseStream();
+					StreamReader reader = new StreamReader(dataStream);
+					string directory = reader.ReadToEnd();
 
-				reader.Close();
-				response.Close();
-				return directory;
+					reader.Close();
+					response.Close();
+					return directory;
+				}
 
 			}
 			catch (Exception)

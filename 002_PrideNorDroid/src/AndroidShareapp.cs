@@ -31,7 +31,7 @@ namespace PrideNor.Droid
             intent.SetFlags(ActivityFlags.ClearTop);
             // NewTask is required because the chooser starts from the application context rather
             // than an activity; without it Android throws on StartActivity.
-            intent.SetFlags(ActivityFlags.NewTask);
+            intent.AddFlags(ActivityFlags.NewTask);
             activity.StartActivity(intent);
             // Always returns "TRUE" once the chooser opens; it does not tell whether the user
             // actually shared anything.

@@ -107,6 +107,12 @@ namespace Android.Content
             return this;
         }
 
+        public Intent AddFlags(ActivityFlags value)
+        {
+            flags |= value;
+            return this;
+        }
+
         public static Intent CreateChooser(Intent target, string title)
         {
             var chooser = new Intent(ActionChooser).PutExtra(ExtraTitle, title);

@@ -30,6 +30,7 @@ namespace PrideNor.Tests
         public void Menu_entries_open_their_page_and_highlight_their_row()
         {
             Launch();
+            var home = Phone.Invoke(() => new WeakReference(((NavigationPage)((MasterDetailPage)((NavigationPage)Xamarin.Forms.Application.Current.MainPage).RootPage).Detail).RootPage));
             foreach (var entry in new[] { "Sitio Web", "Contáctenos", "Compartir", "Ajustes", "Inicio" })
             {
                 Tap(entry);
@@ -39,6 +40,8 @@ namespace PrideNor.Tests
                 if (entry == "Sitio Web")
                     Assert.Contains("web view https://pridenor.com.co", Phone.Shown);
             }
+            // The home page that Inicio replaced stops its timer and its player handler.
+            WaitUntil(() => { GC.Collect(); GC.WaitForPendingFinalizers(); return !home.IsAlive; }, 15);
         }
 
         [Fact]
@@ -94,9 +97,12 @@ namespace PrideNor.Tests
         [Fact]
         public void Ajustes_saves_its_switches_and_timer_and_the_next_launch_reads_them()
         {
+            Directory.CreateDirectory(Path.GetDirectoryName(SettingsFile));
+            File.WriteAllText(SettingsFile, JsonConvert.SerializeObject(new Adjustments { TimeCloseApp = DateTime.Now.AddDays(365), PushMessages = true }));
+            Func<int> alerts = () => Regex.Matches(Phone.Invoke(() => Screen.ToString()), @"\[alert\]").Count;
             Launch();
             Tap("Ajustes");
-            Assert.True(Printed("[alert] Estado Temporizador: El temporizador se ha desactivado [OK]"));
+            Assert.Equal(0, alerts());
             Tap("switch off");
             Assert.True(Printed("[alert] Reproducción Automática: ¡La Reproducción Automática se ha ACTIVÓ correctamente! [OK]"));
             Tap("switch off");
@@ -106,11 +112,15 @@ namespace PrideNor.Tests
             var saved = Settings;
             Assert.True(saved.AutoPlay);
             Assert.True(saved.CloseApp);
+            Assert.True(saved.PushMessages);
             Assert.InRange(saved.TimeCloseApp, DateTime.Now.AddMinutes(4), DateTime.Now.AddMinutes(5));
 
             Launch();
             WaitUntil(() => CrossMediaManager.Current.State == MediaPlayerState.Playing);
+            var shown = alerts();
             Tap("Ajustes");
+            Assert.Equal(shown, alerts());
+            Assert.True(Settings.PushMessages);
             Assert.Contains("switch on\n", Phone.Shown.Replace("\r", "") + "\n");
             Assert.DoesNotContain("switch off", Phone.Shown);
             Assert.Contains("La aplicación se cerrará a las " + saved.TimeCloseApp.ToString("hh:mm tt"), Phone.Shown);
@@ -205,7 +215,7 @@ namespace PrideNor.Tests
         {
             Launch();
             Assert.Equal("TRUE", Phone.Invoke(() => DependencyService.Get<IShare>().Shareapp()));
-            Assert.True(Printed("[intent] android.intent.action.CHOOSER flags=NewTask android.intent.extra.TITLE=Radio Ejemplo android.intent.extra.INTENT={android.intent.action.SEND type=text/plain"));
+            Assert.True(Printed("[intent] android.intent.action.CHOOSER flags=ClearTop, NewTask android.intent.extra.TITLE=Radio Ejemplo android.intent.extra.INTENT={android.intent.action.SEND type=text/plain"));
         }
     }
 }
