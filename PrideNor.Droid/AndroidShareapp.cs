@@ -14,7 +14,7 @@ namespace PrideNor.Droid
     {
         public string Shareapp()
         {
-            var activity = Android.App.Application.Context;
+            var context = Android.App.Application.Context;
             string Text = "Te invito a entrar ahora mismo a www.PrideNor.example para disfrutar del mejor contenido musical! Síguenos en redes sociales y descarga nuestras APP\u0092 en Google Play y APP Store";
             string Titular = "Radio Ejemplo";
             string tipo = "text/plain";
@@ -32,7 +32,7 @@ namespace PrideNor.Droid
             // NewTask is required because the chooser starts from the application context rather
             // than an activity; without it Android throws on StartActivity.
             intent.AddFlags(ActivityFlags.NewTask);
-            activity.StartActivity(intent);
+            context.StartActivity(intent);
             // Always returns "TRUE" once the chooser opens; it does not tell whether the user
             // actually shared anything.
             return "TRUE";

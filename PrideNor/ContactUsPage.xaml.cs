@@ -37,18 +37,18 @@ namespace PrideNor
             recipients.Add(App._email);
             // One recipient, taken from the settings email value; a null value is still added to
             // the list.
-            await SendEmail("Contacto desde APP " + App._name, "Amigos de " + App._name + "", recipients);
+            await SendEmail("Contacto desde APP " + App._name, "Amigos de " + App._name, recipients);
         }
 
         void FacebookBtn_Clicked(object sender, EventArgs e)
         {
-            Device.OpenUri(new System.Uri("https://www.messenger.com/t/" + App._user_facebook + ""));
+            Device.OpenUri(new Uri("https://www.messenger.com/t/" + App._user_facebook));
         }
 
         void TwitterBtn_Clicked(object sender, EventArgs e)
         {
             // The handle ends up in the tweet text as "@handle - ".
-            Device.OpenUri(new System.Uri("https://twitter.com/intent/tweet?text=@" + App._user_twitter + "%20-%20"));
+            Device.OpenUri(new Uri("https://twitter.com/intent/tweet?text=@" + App._user_twitter + "%20-%20"));
         }
 
         /// <summary>

@@ -50,8 +50,6 @@ namespace PrideNor
             // scheduled close time and resyncs the icon.
             Device.StartTimer(TimeSpan.FromSeconds(10), () =>
             {
-                var CurrentState = CrossMediaManager.Current.State;
-                var state = CurrentState.ToString();
                 if (DateTime.Now >= new Local().GetAdjustment().TimeCloseApp)
                 {
                     // Pushes the close time a year ahead and clears CloseApp before closing, so
@@ -84,8 +82,7 @@ namespace PrideNor
         }
         public void Validar_estado_player()
         {
-            var CurrentState = CrossMediaManager.Current.State;
-            var state = CurrentState.ToString();
+            var state = CrossMediaManager.Current.State.ToString();
 
             // The state is compared by its name, so any other state (for example buffering) leaves
             // the icon as it is.
@@ -104,8 +101,7 @@ namespace PrideNor
         {
             //Determinar si el botón del reproductor es play o pause
 
-            var CurrentState = CrossMediaManager.Current.State;
-            var state = CurrentState.ToString();
+            var state = CrossMediaManager.Current.State.ToString();
 
             if (state == "Stopped" || state == "Paused")
             {
@@ -160,10 +156,10 @@ namespace PrideNor
                     var Title = aux.Property("title").Value.ToString();
                     var track = aux.Property("track").Value;
 
-                    var Dj = JObject.Parse(track.ToString());
-                    var DJ_Name = Dj.GetValue("artist").ToString();
-                    var DJ_Last_Name = Dj.GetValue("title").ToString();
-                    var image = Dj.GetValue("imageurl").ToString();               
+                    var trackInfo = JObject.Parse(track.ToString());
+                    var artistName = trackInfo.GetValue("artist").ToString();
+                    var songName = trackInfo.GetValue("title").ToString();
+                    var image = trackInfo.GetValue("imageurl").ToString();               
             }
             }
             catch (Exception)

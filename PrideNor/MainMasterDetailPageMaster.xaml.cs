@@ -13,11 +13,11 @@ namespace PrideNor
 	using System.Net.Http;
 
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public  partial class MainMasterDetailPageMaster : global::Xamarin.Forms.ContentPage
+	public  partial class MainMasterDetailPageMaster : ContentPage
 	{
-		public global::Xamarin.Forms.ListView ListView;
+		public ListView ListView;
 		
-		public global::Xamarin.Forms.ActivityIndicator MainActivityIndicator;
+		public ActivityIndicator MainActivityIndicator;
 		public MainMasterDetailPageMaster ()
 		{
 			InitializeComponent ();
@@ -204,11 +204,11 @@ namespace PrideNor
 					Console.WriteLine(((HttpWebResponse)response).StatusDescription);
 					Stream dataStream = response.GetResponseStream();
 					StreamReader reader = new StreamReader(dataStream);
-					string directory = reader.ReadToEnd();
+					string responseFromServer = reader.ReadToEnd();
 
 					reader.Close();
 					response.Close();
-					return directory;
+					return responseFromServer;
 				}
 
 			}

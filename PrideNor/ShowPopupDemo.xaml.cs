@@ -26,7 +26,6 @@ namespace PrideNor
         /// </summary>
         async void OnPickerSelectedIndexChanged(object sender, System.EventArgs e)
         {
-            var s = (Picker)sender;
             new AdjustmentsPage();
             await PopupNavigation.PopAsync(true);
         }
